@@ -110,7 +110,11 @@ public class WaveIndicator : UITweenAdjustedByDPI
 
     private void UpdateBounds()
     {
-
+        // Keeps the indicator inside the main camera's view, viewPortBounds in from each edge.
+        var viewPort = _camera.WorldToViewportPoint(position);
+        viewPort.x = Mathf.Clamp(viewPort.x, viewPortBounds.x, 1 - viewPortBounds.x);
+        viewPort.y = Mathf.Clamp(viewPort.y, viewPortBounds.y, 1 - viewPortBounds.y);
+        position = _camera.ViewportToWorldPoint(viewPort);
     }
 
     private void AddKinematicRigidbody()

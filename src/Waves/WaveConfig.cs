@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using MoreLinq;
 using NewUnits;
 using SoundEffects;
-using UI.AboutLevel;
 using UI.Help;
 using UI.Heroes;
 using UnityEngine;
-using Switchers;
 
 namespace Waves
 {
@@ -205,7 +202,7 @@ namespace Waves
                 // account.
                 if(_firstWave == null)
                 {
-                    _firstWave = waves.MinBy(_wave => _wave.time);
+                    _firstWave = waves.MinBy(_wave => _wave.time).First();
                 }
 
                 return _firstWave;
@@ -225,7 +222,7 @@ namespace Waves
                 // account.
                 if (_lastWave == null)
                 {
-                    _lastWave = waves.MaxBy(_wave => _wave.time);
+                    _lastWave = waves.MaxBy(_wave => _wave.time).First();
                 }
 
                 return _lastWave;
@@ -236,12 +233,12 @@ namespace Waves
         {
             get
             {
-                // A value of -1 means it has not been computed yet. The result is the latest unit
-                // spawn time in the last wave, worked out once and then cached.
+                // A value of -1 means it has not been computed yet. The result is the last wave's
+                // time plus its latest unit's spawn time, worked out once and then cached.
                 if(_lastWaveTimeWithLastUnitSpawnTime < 0.0f)
                 {
-                    var lastUnit = lastWave.units.MaxBy(_unit => _unit.time);
-                    _lastWaveTimeWithLastUnitSpawnTime = lastUnit.time;
+                    var lastUnit = lastWave.units.MaxBy(_unit => _unit.time).First();
+                    _lastWaveTimeWithLastUnitSpawnTime = lastWave.time + lastUnit.time;
                 }
 
                 return _lastWaveTimeWithLastUnitSpawnTime;
@@ -252,14 +249,13 @@ namespace Waves
         {
             get
             {
-                // Reads only the cached field, so this returns 0 until lastWave has been read
-                // once.
-                if(_lastWave == null)
+                // Reads lastWave, which finds and caches the last wave; 0 when there are no waves.
+                if(lastWave == null)
                 {
                     return 0.0f;
                 }
 
-                return _lastWave.time;
+                return lastWave.time;
             }
         }
 
@@ -414,10 +410,9 @@ namespace Waves
                 }
                 else
                 {
-                    // The first unit of a type is stored as 0 and each later one adds 1, so a
-                    // value is one less than that type's unit count: three units of one type give
-                    // 2.
-                    availableUnits.Add(key, 0);
+                    // The first unit of a type is stored as 1 and each later one adds 1, so a
+                    // value is that type's unit count: three units of one type give 3.
+                    availableUnits.Add(key, 1);
                 }
             }
         }

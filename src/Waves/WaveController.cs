@@ -101,7 +101,7 @@ namespace Waves
             // Launchers with a pending wave other than the one just launched. The one with the
             // smallest closestWaveForLaunchTime is forced.
             var _launchers = waveLaunchers.ToList().FindAll(wl => wl != null && wl.nextWave != null && wl.nextWave != _lastLaunchedWave);
-            if (_launchers != null && _launchers.Count > 0) closestLauncher = _launchers.MinBy(wl => wl.closestWaveForLaunchTime);
+            if (_launchers != null && _launchers.Count > 0) closestLauncher = _launchers.MinBy(wl => wl.closestWaveForLaunchTime).First();
             if (closestLauncher == null) return;
             closestLauncher.ForceLaunchWaveOnClick();
         }
