@@ -1,5 +1,3 @@
-using GameActions;
-
 namespace NewUnits
 {
     /// <summary>

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether defenders that register to attack an enemy can fight it.
+/// </summary>
+public enum AttackState
+{
+    AtackableByDefensiveUnit,
+    NotAtackableByDefensiveUnit
+}
