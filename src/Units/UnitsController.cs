@@ -10,6 +10,8 @@ public class UnitsController : MonoSingleton<UnitsController>
 
     public List<EnemyUnit> enemyUnits = new List<EnemyUnit>();
     public List<DefensiveUnit> defensiveUnits = new List<DefensiveUnit>();
+    // The scene's enemy prefabs, named as their UnitType.
+    public EnemyUnit[] prefabs;
 
     private void Update()
     {
@@ -39,5 +41,18 @@ public class UnitsController : MonoSingleton<UnitsController>
         }
 
         return nearest;
+    }
+
+    /// <summary>
+    /// A new enemy of _type from the prefab of that name, at the start of _path.
+    /// </summary>
+    public EnemyUnit Spawn(Waves.UnitType _type, Path _path)
+    {
+        var prefab = System.Array.Find(prefabs, _prefab => _prefab.name == _type.ToString());
+        var unit = Object.Instantiate(prefab);
+        unit.SetActive(true);
+        unit.path = _path;
+        unit.Reset();
+        return unit;
     }
 }

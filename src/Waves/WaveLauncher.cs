@@ -50,6 +50,7 @@ namespace Waves
             waveController.SetNextWaveForLaunch(nextWave);
             ShowIndicator();
             waveIndicator.SetRemainingWaveTime(this, remainingFraction);
+            if (_indicatorShown) waveIndicator.SetArrowDirection(path.points[0]);
         }
 
         public void ForceLaunchWaveOnClick()
@@ -95,7 +96,6 @@ namespace Waves
 
             _indicatorShown = true;
             waveIndicator.OnNextWaveCalled += OnNextWaveCalled;
-            waveIndicator.SetArrowDirection(path.points[0]);
             waveController.OnShowWaveIndicator(this);
         }
 
