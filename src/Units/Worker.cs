@@ -77,6 +77,7 @@ namespace Units
                                 
                             currentAnimation.SetActive(true);
                             currentAnimation.Play();
+                            _playingAnimation = true;
 
                             OnAnimationChanged(currentAnimation.name);
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// An animator event entry set in the inspector; the game reads none of its members yet.
+/// </summary>
+public class SpriteAnimatorEvent
+{
+}
