@@ -24,11 +24,11 @@ namespace Levels
                 new UnitData(UnitType.Tuberculosis, 0f),
                 new UnitData(UnitType.Tuberculosis, 0f, 1),
                 new UnitData(UnitType.Pneumococcus, 2f, 1)));
-            AddNewWave(new WaveData(35f, 1,
+            AddNewWave(new WaveData(35f, 0,
                 new UnitData(UnitType.Volt, 0f),
                 new UnitData(UnitType.Rabies_Mini, 2f),
                 new UnitData(UnitType.Volt, 4f)));
-            AddNewWave(new WaveData(50f, 0,
+            AddNewWave(new WaveData(50f, 1,
                 new UnitData(UnitType.Rocky, 0f),
                 new UnitData(UnitType.Volt, 2f),
                 new UnitData(UnitType.Pneumococcus, 4f)));
