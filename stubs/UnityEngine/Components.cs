@@ -20,7 +20,7 @@ namespace UnityEngine
                 var n = res.Replace('\\', '/');
                 var dot = n.LastIndexOf('.');
                 if ((dot > n.LastIndexOf('/') ? n.Substring(0, dot) : n) != _path) continue;
-                var file = Path.GetFileNameWithoutExtension(n);
+                var file = System.IO.Path.GetFileNameWithoutExtension(n);
                 if (n.EndsWith(".wav", StringComparison.OrdinalIgnoreCase)) o = new AudioClip { name = file };
                 else using (var r = new StreamReader(asm.GetManifestResourceStream(res))) o = new TextAsset { name = file, text = r.ReadToEnd() };
                 break;
