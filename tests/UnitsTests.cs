@@ -3,10 +3,11 @@ using Example;
 using NewUnits;
 using UnityEngine;
 using Xunit;
-using Assert = Xunit.Assert;
 
 namespace Tests
 {
+    using Assert = Xunit.Assert;
+
     public class UnitsTests
     {
         public class Probe : EnemyUnit
