@@ -161,8 +161,8 @@ namespace Example
                 var now = playerState(player);
                 for (var i = 0; i < now.Length; i++) if (now[i] != lastPlayer[i]) Program.Print("player " + now[i]);
                 lastPlayer = now;
-                if (frame % 60 == 59) Program.Print(string.Join(" | ", enemies.Where(_u => _u.state != UnitState.Dead)
-                    .Select(_u => _u.name + " x " + _u.position.x.ToString("0.00") + " lives " + _u.lives)));
+                var walking = enemies.Where(_u => _u.state != UnitState.Dead).Select(_u => _u.name + " x " + _u.position.x.ToString("0.00") + " lives " + _u.lives);
+                if (frame % 60 == 59 && walking.Any()) Program.Print(string.Join(" | ", walking));
             }
         }
 
