@@ -117,6 +117,7 @@ namespace Example
                 }
             };
             var seen = new HashSet<EnemyUnit>();
+            float minScale = 9, maxScale = 0;
             for (var frame = 0; frame < 57 * 30; frame++)
             {
                 if (frame == 10 * 30)
@@ -132,10 +133,14 @@ namespace Example
                 printLaunches();
                 foreach (var unit in UnitsController.GetInstance().enemyUnits.Where(seen.Add).ToList())
                     Program.Print("spawned " + unit.name + " on path " + Array.IndexOf(paths, unit.path) + " at " + unit.position);
+                minScale = Mathf.Min(minScale, indicator.localScale.x);
+                maxScale = Mathf.Max(maxScale, indicator.localScale.x);
                 if (frame % (3 * 30) == 0)
                 {
                     var owner = Owner(indicator);
-                    Program.Print("indicator " + indicator.status + ", owner " + (owner != null ? owner.name : "none") + ", fill top " + indicator.time.clipTopRight.y.ToString("0.00") + ", arrow " + indicator.arrow.rotation.eulerAngles.z.ToString("0") + " deg, scale " + indicator.localScale.x.ToString("0.00") + ", at " + indicator.position);
+                    Program.Print("indicator " + indicator.status + ", owner " + (owner != null ? owner.name : "none") + ", fill top " + indicator.time.clipTopRight.y.ToString("0.00") + ", arrow " + indicator.arrow.rotation.eulerAngles.z.ToString("0") + " deg, scale " + minScale.ToString("0.00") + "-" + maxScale.ToString("0.00") + " since the last line, at " + indicator.position);
+                    minScale = 9;
+                    maxScale = 0;
                 }
             }
             Program.Print("lives " + player.lives + ", enemies alive " + UnitsController.GetInstance().enemyUnits.Count);
