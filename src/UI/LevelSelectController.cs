@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace UI.LevelSelect
+{
+	//The level select screen
+	public class LevelSelectController : MonoSingletonFromScene<LevelSelectController>
+	{
+		//Show shop button
+		public bool showShopButton = true;
+
+		//Load Menu
+		public static void LoadMenu()
+		{
+			GameController.isInMenu = true;
+			Application.LoadLevel("LevelSelect");
+		}
+	}
+}
