@@ -6,7 +6,6 @@ using UI;
 using Global;
 
 using DeltaDNA;
-using WelsarioEngine;
 using WelsarioGames.Analytics.Implementation;
 using WelsarioGames.Analytics;
 

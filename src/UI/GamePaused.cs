@@ -70,8 +70,8 @@ namespace UI
 				{
 					// Leaving to the menu is logged as a defeat of type backToMenu, with the
 					// level, wave, lives and balances at that moment, before the scene changes.
-					AutoSerializedAsset<GaldaLin.Analytics.AGAnalytics>.Instance.PushEvent (
-						new GaldaLin.Analytics.Implementation.AnalyticsEvent ("userDefeat", 
+					AutoSerializedAsset<WelsarioGames.Analytics.AGAnalytics>.Instance.PushEvent (
+						new WelsarioGames.Analytics.Implementation.AnalyticsEvent ("userDefeat", 
              new DeltaDNA.EventBuilder ().
 					    AddParam ("levelName", LevelController.Instance.levelName).
 					    AddParam ("levelTime", (int)LevelController.Instance.levelTime).

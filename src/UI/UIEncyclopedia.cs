@@ -205,8 +205,8 @@ namespace UI
 				AddParam ("action", "Encyclopedia").
 				AddParam ("userTablets", Player.GetInstance().pills).
 				AddParam ("userDiamonds", Player.GetInstance().diamonds);
-			AutoSerializedAsset<GaldaLin.Analytics.AGAnalytics>.Instance.PushEvent (
-				new GaldaLin.Analytics.Implementation.AnalyticsEvent ("click", playerData
+			AutoSerializedAsset<WelsarioGames.Analytics.AGAnalytics>.Instance.PushEvent (
+				new WelsarioGames.Analytics.Implementation.AnalyticsEvent ("click", playerData
 				));
 		} 
 

@@ -44,7 +44,7 @@ public class UnitsController : MonoSingleton<UnitsController>
     }
 
     /// <summary>
-    /// A new enemy of _type from the prefab of that name, at the start of _path.
+    /// A new enemy of _type from the prefab of that name, at the start of _path; its tip is seen.
     /// </summary>
     public EnemyUnit Spawn(Waves.UnitType _type, Path _path)
     {
@@ -53,6 +53,7 @@ public class UnitsController : MonoSingleton<UnitsController>
         unit.SetActive(true);
         unit.path = _path;
         unit.Reset();
+        Tips.EnemyTipContent.SetAlreadySeen(_type.ToString());
         return unit;
     }
 }
