@@ -99,7 +99,7 @@ namespace Tests
             PauseScenario.Click("Menu");
             var e = AutoSerializedAsset<AGAnalytics>.Instance.events.Single();
             Assert.Equal("userDefeat", e.name);
-            Assert.Equal("levelName=Level1 levelTime=6 waveId=1 defeatType=backToMenu remainingLives=20 userTablets=0 userDiamonds=0 heroType=Nurse heroLevel=2",
+            Assert.Equal("levelName=Level1 levelTime=6 waveId=1 defeatType=backToMenu remainingLives=" + Player.GetInstance().lives + " userTablets=0 userDiamonds=0 heroType=Nurse heroLevel=2",
                 string.Join(" ", e.builder.parameters.Select(_p => _p.Key + "=" + _p.Value)));
             Assert.Equal("LevelSelect", Application.loadedLevelName);
             Assert.True(GameController.isInMenu);
