@@ -9,7 +9,6 @@ using Global.Config;
 
 using UI;
 
-using Game;
 
 namespace UI {
 	public class InAppController : IEventInjection {

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System;
-using WelsarioEngine;
 using Global;
-using Game;
 using Soomla;
 using Soomla.Store;
-using Pathfinding;
 using DeltaDNA;
 
 namespace UI {

@@ -1,0 +1,13 @@
+// Stands in for the in-app billing library's store events interface.
+using Soomla.Store;
+
+namespace Libs.InAppPurchases.Interfaces
+{
+    public interface IEventInjection
+    {
+        void OnPurchase(PurchasableVirtualItem _pvi);
+        void OnPurchaseRefund(PurchasableVirtualItem _pvi);
+        void OnRestoreTransactionsFinished(bool _finished);
+        void OnUnexpectedErrorInStore(string _error);
+    }
+}
