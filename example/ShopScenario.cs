@@ -65,13 +65,13 @@ namespace Example
             return inApp;
         }
 
-        /// <summary>Prints the pulsing object's scale six times a second for a second.</summary>
+        /// <summary>Prints the pulsing object's scale ten times a second for a second.</summary>
         public static void PrintPulse(UIPulsingGameObject _pulsing)
         {
             var scales = "";
-            for (var i = 0; i < 6; i++)
+            for (var i = 0; i < 10; i++)
             {
-                Engine.Run(1f / 6);
+                Engine.Run(0.1f);
                 scales += " " + _pulsing.localScale.x.ToString("0.00");
             }
             Program.Print(_pulsing.name + " scale over a second:" + scales);

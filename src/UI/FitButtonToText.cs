@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A button whose background stretches to the length of its text.
-/// </summary>
+//A button whose background stretches to the length of its text.
 public class FitButtonToText : MonoBehaviourAG
 {
 	//Parts

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// The overlay that covers the screen while the store handles a purchase.
-/// </summary>
+//The overlay that covers the screen while the store handles a purchase.
 public class InAppFade : MonoSingletonPersistent<InAppFade>
 {
 	//Overlay

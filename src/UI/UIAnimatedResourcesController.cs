@@ -1,6 +1,4 @@
-/// <summary>
-/// Plays the animation of gained resources (clip "AR_<in-app id>") with the amount gained.
-/// </summary>
+//Plays the animation of gained resources (clip "AR_<in-app id>") with the amount gained.
 public class UIAnimatedResourcesController : MonoSingleton<UIAnimatedResourcesController>
 {
 	//Parts
