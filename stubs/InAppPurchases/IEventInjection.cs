@@ -6,8 +6,6 @@ namespace Libs.InAppPurchases.Interfaces
     public interface IEventInjection
     {
         void OnPurchase(PurchasableVirtualItem _pvi);
-        void OnPurchaseRefund(PurchasableVirtualItem _pvi);
-        void OnRestoreTransactionsFinished(bool _finished);
         void OnUnexpectedErrorInStore(string _error);
     }
 }

@@ -28,32 +28,23 @@ namespace UnityEngine
             if ((object)o != null) loaded[_path] = o;
             return o;
         }
-        public static T Load<T>(string _path) where T : Object { return Load(_path) as T; }
-        public static Object Load(string _path, Type _type) { var o = Load(_path); return _type.IsInstanceOfType(o) ? o : null; }
     }
 
     public partial class TextAsset : Object { public string text { get; internal set; } }
-    public partial class AudioClip : Object { public float length { get { return 0; } } }
+    public partial class AudioClip : Object { }
 
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
-        int playFrame;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; playFrame = Time.frameCount; Raise("Play"); }
-        public void Pause() { isPlaying = false; Raise("Pause"); }
-        public void Stop() { isPlaying = false; Raise("Stop"); }
+        public void Play() { Raise("Play"); }
+        public void Pause() { Raise("Pause"); }
         void Raise(string _what) => Engine.Audio(this, _what);
-        // Clips are blank: a one-shot ends by the next frame.
-        void Update() { if (isPlaying && !loop && Time.frameCount > playFrame) isPlaying = false; }
     }
 
     public partial class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 1, aspect = 1.5f;
 
         // The first active camera tagged MainCamera, else the first active camera.
@@ -84,18 +75,14 @@ namespace UnityEngine
 
     public partial class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
-    public partial class AnimationClip : Object { public float length; }
+    public partial class AnimationClip : Object { }
 
     public partial class Animation : Behaviour
     {
         public AnimationClip clip;
-        public int playCount;
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = clip != null; playCount++; return isPlaying; }
+        public bool Play() { return clip != null; }
     }
 }

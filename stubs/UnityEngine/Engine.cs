@@ -9,7 +9,6 @@ namespace UnityEngine
     public static partial class Engine
     {
         public const float frameSeconds = 1f / 30;
-        public static bool printLog;
         public static readonly List<string> openedURLs = new List<string>();
         public static event Action<AudioSource, string> onAudio;
         internal static void Audio(AudioSource _source, string _what) { if (onAudio != null) onAudio(_source, _what); }
@@ -54,13 +53,10 @@ namespace UnityEngine
         // One frame: pending Starts, then Updates, then LateUpdates.
         public static void Step(float _seconds)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = _seconds;
             Time.deltaTime = _seconds * Time.timeScale;
             Time.unscaled += _seconds;
             Time.scaled += Time.deltaTime;
-            Input.thisFrame.UnionWith(Input.pressed);
-            Input.pressed.Clear();
             var all = Behaviours();
             foreach (var b in all) if (!b.started && b.awoken && Live(b)) { b.started = true; Call(b, "Start"); }
             foreach (var b in all) if (b.started && Live(b)) Call(b, "Update");
@@ -75,7 +71,6 @@ namespace UnityEngine
             for (var i = 0; i < n; i++) Step(frameSeconds);
         }
 
-        public static void PressKey(KeyCode _key) { Input.pressed.Add(_key); }
         public static void SetTouches(params Touch[] _touches) { Input.touchList = _touches; }
 
         // Destroys every object (persistent ones too) and resets the engine's state; scenes stay.
@@ -96,9 +91,7 @@ namespace UnityEngine
                 Resources.loaded.Clear();
                 Time.scaled = Time.unscaled = 0;
                 Time.deltaTime = Time.unscaledDeltaTime = 0;
-                Time.frameCount = 0;
                 Time.timeScale = 1;
-                Input.pressed.Clear();
                 Input.thisFrame.Clear();
                 Input.touchList = new Touch[0];
                 Random.InitState(0);

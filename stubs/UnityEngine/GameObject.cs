@@ -14,11 +14,7 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Animation animation => GetComponent<Animation>();
-        // What the last SampleAnimation set (the stand-in animates nothing).
-        public AnimationClip sampledClip;
-        public float sampledTime;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string _name)
         {
             name = _name;
@@ -72,7 +68,8 @@ namespace UnityEngine
             if (_c is Behaviour) Engine.Call(_c, "Awake");
         }
 
-        public void SampleAnimation(AnimationClip _clip, float _time) { sampledClip = _clip; sampledTime = _time; }
+        // The stand-in animates nothing.
+        public void SampleAnimation(AnimationClip _clip, float _time) { }
     }
 
     // Positions add up the parents' positions (no parent rotation or scale).
@@ -94,8 +91,6 @@ namespace UnityEngine
             get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public int childCount => children.Count;
-        public Transform GetChild(int _index) => children[_index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // Like Unity's, setting the parent keeps the world position and rotation.

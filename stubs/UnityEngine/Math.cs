@@ -12,21 +12,13 @@ namespace UnityEngine
         public Vector2(float _x, float _y) { x = _x; y = _y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 right => new Vector2(1, 0);
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-        public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static float Distance(Vector2 _a, Vector2 _b) => (_a - _b).magnitude;
         public static Vector2 Lerp(Vector2 _a, Vector2 _b, float _t) => _a + (_b - _a) * Mathf.Clamp01(_t);
         public static Vector2 operator +(Vector2 _a, Vector2 _b) => new Vector2(_a.x + _b.x, _a.y + _b.y);
         public static Vector2 operator -(Vector2 _a, Vector2 _b) => new Vector2(_a.x - _b.x, _a.y - _b.y);
-        public static Vector2 operator -(Vector2 _a) => new Vector2(-_a.x, -_a.y);
         public static Vector2 operator *(Vector2 _a, float _d) => new Vector2(_a.x * _d, _a.y * _d);
-        public static Vector2 operator *(float _d, Vector2 _a) => _a * _d;
-        public static Vector2 operator /(Vector2 _a, float _d) => new Vector2(_a.x / _d, _a.y / _d);
-        public static bool operator ==(Vector2 _a, Vector2 _b) => (_a - _b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector2 _a, Vector2 _b) => !(_a == _b);
         public static implicit operator Vector2(Vector3 _v) => new Vector2(_v.x, _v.y);
         public static implicit operator Vector3(Vector2 _v) => new Vector3(_v.x, _v.y, 0);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
@@ -39,15 +31,9 @@ namespace UnityEngine
         public Vector3(float _x, float _y, float _z = 0) { x = _x; y = _y; z = _z; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-        public static float Distance(Vector3 _a, Vector3 _b) => (_a - _b).magnitude;
-        public static Vector3 Scale(Vector3 _a, Vector3 _b) => new Vector3(_a.x * _b.x, _a.y * _b.y, _a.z * _b.z);
-        public static Vector3 Lerp(Vector3 _a, Vector3 _b, float _t) => _a + (_b - _a) * Mathf.Clamp01(_t);
         public static Vector3 MoveTowards(Vector3 _from, Vector3 _to, float _maxDelta)
         {
             var d = _to - _from;
@@ -55,12 +41,8 @@ namespace UnityEngine
         }
         public static Vector3 operator +(Vector3 _a, Vector3 _b) => new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z);
         public static Vector3 operator -(Vector3 _a, Vector3 _b) => new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z);
-        public static Vector3 operator -(Vector3 _a) => new Vector3(-_a.x, -_a.y, -_a.z);
         public static Vector3 operator *(Vector3 _a, float _d) => new Vector3(_a.x * _d, _a.y * _d, _a.z * _d);
-        public static Vector3 operator *(float _d, Vector3 _a) => _a * _d;
         public static Vector3 operator /(Vector3 _a, float _d) => new Vector3(_a.x / _d, _a.y / _d, _a.z / _d);
-        public static bool operator ==(Vector3 _a, Vector3 _b) => (_a - _b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 _a, Vector3 _b) => !(_a == _b);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
@@ -97,11 +79,6 @@ namespace UnityEngine
             _a.w * _b.y + _a.y * _b.w + _a.z * _b.x - _a.x * _b.z,
             _a.w * _b.z + _a.z * _b.w + _a.x * _b.y - _a.y * _b.x,
             _a.w * _b.w - _a.x * _b.x - _a.y * _b.y - _a.z * _b.z);
-        public static Vector3 operator *(Quaternion _q, Vector3 _v)
-        {
-            var r = _q * new Quaternion(_v.x, _v.y, _v.z, 0) * Inverse(_q);
-            return new Vector3(r.x, r.y, r.z);
-        }
     }
 
     [Serializable]
@@ -114,30 +91,16 @@ namespace UnityEngine
 
     public static partial class Mathf
     {
-        public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Epsilon = float.Epsilon;
+        public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
         public static float Abs(float _f) => Math.Abs(_f);
         public static float Min(float _a, float _b) => Math.Min(_a, _b);
-        public static int Min(int _a, int _b) => Math.Min(_a, _b);
         public static float Max(float _a, float _b) => Math.Max(_a, _b);
-        public static int Max(int _a, int _b) => Math.Max(_a, _b);
         public static float Clamp(float _v, float _min, float _max) => _v < _min ? _min : _v > _max ? _max : _v;
-        public static int Clamp(int _v, int _min, int _max) => _v < _min ? _min : _v > _max ? _max : _v;
         public static float Clamp01(float _v) => Clamp(_v, 0, 1);
         public static float Lerp(float _a, float _b, float _t) => _a + (_b - _a) * Clamp01(_t);
-        public static float InverseLerp(float _a, float _b, float _v) => _a != _b ? Clamp01((_v - _a) / (_b - _a)) : 0;
         public static float Sin(float _f) => (float)Math.Sin(_f);
         public static float Cos(float _f) => (float)Math.Cos(_f);
         public static float Atan2(float _y, float _x) => (float)Math.Atan2(_y, _x);
-        public static float Sqrt(float _f) => (float)Math.Sqrt(_f);
-        public static float Pow(float _f, float _p) => (float)Math.Pow(_f, _p);
-        public static float Sign(float _f) => _f >= 0 ? 1 : -1;
-        public static float Round(float _f) => (float)Math.Round(_f);
         public static int RoundToInt(float _f) => (int)Math.Round(_f);
-        public static int FloorToInt(float _f) => (int)Math.Floor(_f);
-        public static int CeilToInt(float _f) => (int)Math.Ceiling(_f);
-        public static bool Approximately(float _a, float _b) => Abs(_b - _a) < Max(1e-6f * Max(Abs(_a), Abs(_b)), Epsilon * 8);
-        public static float MoveTowards(float _from, float _to, float _maxDelta) => Abs(_to - _from) <= _maxDelta ? _to : _from + Sign(_to - _from) * _maxDelta;
-        public static float Repeat(float _t, float _length) => Clamp(_t - (float)Math.Floor(_t / _length) * _length, 0, _length);
-        public static float PingPong(float _t, float _length) => _length - Abs(Repeat(_t, _length * 2) - _length);
     }
 }

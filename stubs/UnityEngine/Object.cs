@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyed, destroying;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public int GetInstanceID() => id;
         public override bool Equals(object _o) => this == _o as Object;
         public override int GetHashCode() => id;
         // A destroyed object equals null.
@@ -24,7 +23,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(_a, _b);
         }
         public static bool operator !=(Object _a, Object _b) => !(_a == _b);
-        public static implicit operator bool(Object _o) => _o != null;
 
         // Copies a GameObject's hierarchy (for a component: its object's, returning the copied
         // component): serialized fields copied, references inside the copy remapped.
@@ -146,11 +144,9 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
         public static Object FindObjectOfType(Type _type) { var a = FindObjectsOfType(_type); return a.Length > 0 ? a[0] : null; }
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
 
     public partial class Component : Object
     {
@@ -161,9 +157,7 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public Rigidbody rigidbody => go.GetComponent<Rigidbody>();
-        public Animation animation => go.animation;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type _type) => go.GetComponent(_type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     }
 

@@ -20,9 +20,8 @@ public partial class tk2dClippedSprite : tk2dSprite { public Vector2 clipTopRigh
 public partial class tk2dTextMesh : MonoBehaviourAG
 {
     public string text = "";
-    public Color color = Color.white;
     public void Commit() { }
-    public void SetAlpha(float _a) { color.a = _a; }
+    public void SetAlpha(float _a) { }
 }
 
 public partial class tk2dUIItem : MonoBehaviourAG

@@ -12,7 +12,7 @@ public partial class tk2dSpriteAnimationFrame
 [Serializable]
 public partial class tk2dSpriteAnimationClip
 {
-    public enum WrapMode { Loop, LoopSection, Once, PingPong, RandomFrame, RandomLoop, Single }
+    public enum WrapMode { Loop, Once }
     public string name = "";
     public float fps = 30;
     public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
@@ -30,7 +30,6 @@ public partial class tk2dSpriteAnimator : MonoBehaviourAG
     float clipTime;
     int nextFrame, playId;
 
-    public bool IsPlaying(string _name) => Playing && CurrentClip.name == _name;
     public void Play() => Play(CurrentClip ?? (clips.Length > 0 ? clips[0] : null));
     public void Play(string _name) { var c = Array.Find(clips, k => k.name == _name); if (c != null) Play(c); }
     public void Play(tk2dSpriteAnimationClip _clip)
@@ -42,7 +41,6 @@ public partial class tk2dSpriteAnimator : MonoBehaviourAG
         nextFrame = 0;
         playId++;
     }
-    public void Stop() { Playing = false; playId++; }
 
     void Update()
     {
