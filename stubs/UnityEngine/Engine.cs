@@ -71,6 +71,7 @@ namespace UnityEngine
             for (var i = 0; i < n; i++) Step(frameSeconds);
         }
 
+        public static void PressKey(KeyCode _key) { Input.thisFrame.Add(_key); }
         public static void SetTouches(params Touch[] _touches) { Input.touchList = _touches; }
 
         // Destroys every object (persistent ones too) and resets the engine's state; scenes stay.

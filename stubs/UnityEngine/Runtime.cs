@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public static partial class Debug
     {
-        public static void Log(object _message) { }
+        public static void Log(object _message) { System.Console.Error.WriteLine(_message); }
     }
 
     public static partial class Application
