@@ -15,11 +15,11 @@ namespace Example
             var root = new GameObject("UIDiamondDiscount");
             root.SetActive(false);
             var discount = root.AddComponent<UIDiamondDiscount>();
-            discount.description = ShopScenario.Add<tk2dTextMesh>(root, "Description");
-            discount.buyButton = ShopScenario.Add<tk2dUIItem>(root, "Buy");
+            discount.description = Program.Add<tk2dTextMesh>(root, "Description");
+            discount.buyButton = Program.Add<tk2dUIItem>(root, "Buy");
             discount.fitBuyButton = ShopScenario.AddFitButton(discount.buyButton.gameObject);
             discount.buyButton.gameObject.AddComponent<UIPulsingGameObject>();
-            discount.diamondsExplosion = ShopScenario.Add<ParticleSystem>(root, "DiamondsExplosion");
+            discount.diamondsExplosion = Program.Add<ParticleSystem>(root, "DiamondsExplosion");
             root.SetActive(true);
         }
 

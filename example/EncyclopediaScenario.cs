@@ -30,18 +30,18 @@ namespace Example
             var root = new GameObject("UIEncyclopedia");
             root.SetActive(false);
             var window = root.AddComponent<UIEncyclopedia>();
-            window.backButton = Child<tk2dUIItem>(root, "Back");
-            window.nextButton = Child<tk2dUIItem>(root, "Next");
-            window.buttons = new[] { Child<tk2dUIItem>(root, "Close"), Child<tk2dUIItem>(root, "Background") };
+            window.backButton = Program.Add<tk2dUIItem>(root, "Back");
+            window.nextButton = Program.Add<tk2dUIItem>(root, "Next");
+            window.buttons = new[] { Program.Add<tk2dUIItem>(root, "Close"), Program.Add<tk2dUIItem>(root, "Background") };
 
-            var first = Child<UIEncyclopediaCategory>(root, "FirstPage");
-            var firstPage = Child<UIEncyclopediaPage>(first.gameObject, "Page - 0");
+            var first = Program.Add<UIEncyclopediaCategory>(root, "FirstPage");
+            var firstPage = Program.Add<UIEncyclopediaPage>(first.gameObject, "Page - 0");
             firstPage.buttons = new[] { "EnemiesCategory", "TipsCategory", "BuildingsCategory", "OthersCategory" }
-                .Select(_n => Child<tk2dUIItem>(firstPage.gameObject, _n)).ToArray();
+                .Select(_n => Program.Add<tk2dUIItem>(firstPage.gameObject, _n)).ToArray();
             first.pages.Add(firstPage);
 
-            var enemiesCategory = Child<EnemiesCategory>(root, "EnemiesCategory");
-            var template = Child<UIEncyclopediaPage>(enemiesCategory.gameObject, "PageTemplate");
+            var enemiesCategory = Program.Add<EnemiesCategory>(root, "EnemiesCategory");
+            var template = Program.Add<UIEncyclopediaPage>(enemiesCategory.gameObject, "PageTemplate");
             template.buttons = new tk2dUIItem[0];
             template.items = Enumerable.Range(0, _itemsPerPage).Select(_i => (EncyclopediaItem)BuildItem(template.gameObject, "Item" + _i)).ToArray();
             enemiesCategory.pageTemplate = template;
@@ -53,26 +53,18 @@ namespace Example
 
         static EnemiesItem BuildItem(GameObject _page, string _name)
         {
-            var item = Child<EnemiesItem>(_page, _name);
-            item.thumbnailSprite = Child<tk2dSprite>(item.gameObject, "Thumbnail");
+            var item = Program.Add<EnemiesItem>(_page, _name);
+            item.thumbnailSprite = Program.Add<tk2dSprite>(item.gameObject, "Thumbnail");
             item.thumbnailSprite.spriteNames = enemies.Select(_e => _e + "_Thumbnail").Concat(new[] { "Default_Thumbnail" }).ToArray();
-            item.title = Child<tk2dTextMesh>(item.gameObject, "Title");
-            item.description = Child<tk2dTextMesh>(item.gameObject, "Description");
-            item.livesText = Child<tk2dTextMesh>(item.gameObject, "Lives");
-            item.defenseText = Child<tk2dTextMesh>(item.gameObject, "Defense");
-            item.speedText = Child<tk2dTextMesh>(item.gameObject, "Speed");
-            item.attackText = Child<tk2dTextMesh>(item.gameObject, "Attack");
-            item.oxygenText = Child<tk2dTextMesh>(item.gameObject, "Oxygen");
-            item.livesAttackText = Child<tk2dTextMesh>(item.gameObject, "LivesAttack");
+            item.title = Program.Add<tk2dTextMesh>(item.gameObject, "Title");
+            item.description = Program.Add<tk2dTextMesh>(item.gameObject, "Description");
+            item.livesText = Program.Add<tk2dTextMesh>(item.gameObject, "Lives");
+            item.defenseText = Program.Add<tk2dTextMesh>(item.gameObject, "Defense");
+            item.speedText = Program.Add<tk2dTextMesh>(item.gameObject, "Speed");
+            item.attackText = Program.Add<tk2dTextMesh>(item.gameObject, "Attack");
+            item.oxygenText = Program.Add<tk2dTextMesh>(item.gameObject, "Oxygen");
+            item.livesAttackText = Program.Add<tk2dTextMesh>(item.gameObject, "LivesAttack");
             return item;
-        }
-
-        /// <summary>A component on a new child object of _parent.</summary>
-        public static T Child<T>(GameObject _parent, string _name) where T : Component
-        {
-            var go = new GameObject(_name);
-            go.transform.parent = _parent.transform;
-            return go.AddComponent<T>();
         }
 
         /// <summary>The window's button or page button of that name.</summary>

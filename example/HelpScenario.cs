@@ -34,13 +34,6 @@ namespace Example
             return go.AddComponent<T>();
         }
 
-        static T BuildChild<T>(GameObject _parent, string _name) where T : Component
-        {
-            var go = new GameObject(_name);
-            go.transform.parent = _parent.transform;
-            return go.AddComponent<T>();
-        }
-
         /// <summary>A bubble with its text mesh under it.</summary>
         public static T BuildBubble<T>(GameObject _parent, string _name) where T : Bubble
         {
@@ -48,7 +41,7 @@ namespace Example
             go.SetActive(false);
             if (_parent != null) go.transform.parent = _parent.transform;
             var bubble = go.AddComponent<T>();
-            bubble.text = BuildChild<tk2dTextMesh>(go, "Text");
+            bubble.text = Program.Add<tk2dTextMesh>(go, "Text");
             go.SetActive(true);
             return bubble;
         }
@@ -69,9 +62,9 @@ namespace Example
             var page = go.AddComponent<T>();
             foreach (var field in typeof(T).GetFields())
             {
-                if (field.FieldType == typeof(tk2dTextMesh)) field.SetValue(page, BuildChild<tk2dTextMesh>(go, field.Name));
+                if (field.FieldType == typeof(tk2dTextMesh)) field.SetValue(page, Program.Add<tk2dTextMesh>(go, field.Name));
                 if (field.FieldType == typeof(Bubble)) field.SetValue(page, BuildBubble<Bubble>(go, field.Name));
-                if (field.FieldType == typeof(tk2dUIItem)) field.SetValue(page, BuildChild<tk2dUIItem>(go, field.Name));
+                if (field.FieldType == typeof(tk2dUIItem)) field.SetValue(page, Program.Add<tk2dUIItem>(go, field.Name));
             }
             go.SetActive(true);
             return page;

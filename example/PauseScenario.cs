@@ -28,7 +28,7 @@ namespace Example
                 heroes.heroLevel = 2;
             });
             Engine.AddScene("UIGamePaused", () => BuildWindow());
-            Engine.AddScene("LevelSelect", () => new GameObject("LevelSelect").AddComponent<LevelSelectController>());
+            Engine.AddScene("LevelSelect", ShopScenario.BuildLevelSelect);
         }
 
         static GamePaused BuildWindow()
@@ -36,8 +36,8 @@ namespace Example
             var root = new GameObject("UIGamePaused");
             root.SetActive(false);
             var window = root.AddComponent<GamePaused>();
-            window.title = EncyclopediaScenario.Child<tk2dTextMesh>(root, "Title");
-            window.buttons = buttons.Select(_n => EncyclopediaScenario.Child<tk2dUIItem>(root, _n)).ToArray();
+            window.title = Program.Add<tk2dTextMesh>(root, "Title");
+            window.buttons = buttons.Select(_n => Program.Add<tk2dUIItem>(root, _n)).ToArray();
             window.supportButton = window.buttons.Last();
             root.SetActive(true);
             return window;

@@ -32,6 +32,14 @@ namespace Example
             return 0;
         }
 
+        /// <summary>A new object named _name under _parent (or at the root) with a T on it.</summary>
+        public static T Add<T>(GameObject _parent, string _name) where T : Component
+        {
+            var go = new GameObject(_name);
+            if (_parent != null) go.transform.parent = _parent.transform;
+            return go.AddComponent<T>();
+        }
+
         /// <summary>One printed line, game time first.</summary>
         public static void Print(string _text)
         {

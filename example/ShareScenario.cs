@@ -15,8 +15,8 @@ namespace Example
             var root = new GameObject("UIFreeDiamonds");
             root.SetActive(false);
             var window = root.AddComponent<UIFreeDiamonds>();
-            window.description = ShopScenario.Add<tk2dTextMesh>(root, "Description");
-            window.shareButton = ShopScenario.Add<tk2dUIItem>(root, "Share");
+            window.description = Program.Add<tk2dTextMesh>(root, "Description");
+            window.shareButton = Program.Add<tk2dUIItem>(root, "Share");
             window.shareButton.gameObject.AddComponent<UIPulsingGameObject>();
             root.SetActive(true);
         }

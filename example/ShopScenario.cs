@@ -10,26 +10,18 @@ namespace Example
     /// </summary>
     public static class ShopScenario
     {
-        /// <summary>A new object named _name under _parent (or at the root) with a T on it.</summary>
-        public static T Add<T>(GameObject _parent, string _name) where T : Component
-        {
-            var go = new GameObject(_name);
-            if (_parent != null) go.transform.parent = _parent.transform;
-            return go.AddComponent<T>();
-        }
-
         /// <summary>A button that fits its "Background" sprite to its "Text".</summary>
         public static FitButtonToText AddFitButton(GameObject _go)
         {
             var fit = _go.AddComponent<FitButtonToText>();
-            fit.text = Add<tk2dTextMesh>(_go, "Text");
-            fit.background = Add<tk2dSprite>(_go, "Background");
+            fit.text = Program.Add<tk2dTextMesh>(_go, "Text");
+            fit.background = Program.Add<tk2dSprite>(_go, "Background");
             return fit;
         }
 
         public static void BuildLevelSelect()
         {
-            Add<LevelSelectController>(null, "LevelSelect");
+            Program.Add<LevelSelectController>(null, "LevelSelect");
         }
 
         /// <summary>The shop's scene: close buttons, packs inapp1 to inapp3, the overlay, the resources animation.</summary>
@@ -38,30 +30,30 @@ namespace Example
             var root = new GameObject("UIDiamondsShop");
             root.SetActive(false);
             var shop = root.AddComponent<UIDiamondsShop>();
-            shop.buttons = new[] { Add<tk2dUIItem>(root, "Close"), Add<tk2dUIItem>(root, "Background") };
+            shop.buttons = new[] { Program.Add<tk2dUIItem>(root, "Close"), Program.Add<tk2dUIItem>(root, "Background") };
             shop.diamondsInApps = new[] { BuildInApp(root, "inapp1"), BuildInApp(root, "inapp2"), BuildInApp(root, "inapp3") };
             var fade = new GameObject("InAppFade");
             fade.SetActive(false);
-            shop.inAppOverlay = fade.AddComponent<InAppFade>().overlay = Add<tk2dSprite>(fade, "Overlay");
+            shop.inAppOverlay = fade.AddComponent<InAppFade>().overlay = Program.Add<tk2dSprite>(fade, "Overlay");
             shop.inAppOverlay.SetActive(false);
             fade.SetActive(true);
-            var resources = Add<UIAnimatedResourcesController>(null, "AnimatedResources");
-            resources.countText = Add<tk2dTextMesh>(resources.gameObject, "Count");
-            resources.animator = Add<tk2dSpriteAnimator>(resources.gameObject, "Diamonds");
+            var resources = Program.Add<UIAnimatedResourcesController>(null, "AnimatedResources");
+            resources.countText = Program.Add<tk2dTextMesh>(resources.gameObject, "Count");
+            resources.animator = Program.Add<tk2dSpriteAnimator>(resources.gameObject, "Diamonds");
             resources.animator.clips = Array.ConvertAll(new[] { "AR_inapp1", "AR_inapp2", "AR_inapp3" }, _id =>
                 new tk2dSpriteAnimationClip { name = _id, fps = 10, frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame() }, wrapMode = tk2dSpriteAnimationClip.WrapMode.Once });
-            Add<UIPulsingGameObject>(root, "BestOffer");
+            Program.Add<UIPulsingGameObject>(root, "BestOffer");
             root.SetActive(true);
         }
 
         static UIDiamondsInApp BuildInApp(GameObject _root, string _id)
         {
-            var inApp = Add<UIDiamondsInApp>(_root, _id);
+            var inApp = Program.Add<UIDiamondsInApp>(_root, _id);
             var price = new GameObject("Price");
             price.transform.parent = inApp.transform;
             inApp.priceButton = AddFitButton(price);
-            inApp.diamondsText = Add<tk2dTextMesh>(inApp.gameObject, "Diamonds");
-            inApp.buyButton = Add<tk2dUIItem>(inApp.gameObject, "Buy");
+            inApp.diamondsText = Program.Add<tk2dTextMesh>(inApp.gameObject, "Diamonds");
+            inApp.buyButton = Program.Add<tk2dUIItem>(inApp.gameObject, "Buy");
             return inApp;
         }
 

@@ -179,7 +179,7 @@ namespace Tests
         [Fact]
         public void PulsingScaleSwingsBetween85And105Percent()
         {
-            var pulsing = ShopScenario.Add<UIPulsingGameObject>(null, "Pulsing");
+            var pulsing = Program.Add<UIPulsingGameObject>(null, "Pulsing");
             float min = 2, max = 0;
             for (var i = 0; i < 30; i++)
             {

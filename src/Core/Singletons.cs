@@ -36,7 +36,7 @@ public class MonoSingleton<T> : MonoBehaviourAG where T : MonoBehaviourAG
     public static bool IsNull => _instance == null && FindObjectOfType(typeof(T)) == null;
 
     /// <summary>An abstract T is created as its one concrete subclass.</summary>
-    protected static T Create()
+    private static T Create()
     {
         var type = typeof(T);
         if (type.IsAbstract) type = type.Assembly.GetTypes().First(_t => !_t.IsAbstract && type.IsAssignableFrom(_t));
@@ -53,8 +53,7 @@ public class MonoSingletonPersistent<T> : MonoBehaviourAG where T : MonoBehaviou
     {
         if (_instance == null)
         {
-            _instance = FindObjectOfType(typeof(T)) as T;
-            if (_instance == null) _instance = MonoSingleton<T>.GetInstance();
+            _instance = MonoSingleton<T>.GetInstance();
             DontDestroyOnLoad(_instance.gameObject);
         }
         return _instance;
