@@ -48,7 +48,6 @@ namespace Example
         {
             AddScenes();
             Application.LoadLevel("Level1");
-            GameStateController.Instance.SetState(GameStateController.State.Level);
             GameController.Play();
         }
 
@@ -98,7 +97,8 @@ namespace Example
             Program.Print("Support opened " + string.Join(", ", Engine.openedURLs));
             Click("Menu");
             foreach (var e in AutoSerializedAsset<AGAnalytics>.Instance.events) Program.Print("event " + e.name + " " + e.builder);
-            Program.Print("scene " + Application.loadedLevelName + ", in menu " + GameController.isInMenu + ", level select " + (LevelSelectController.Instance != null));
+            Engine.Step(Engine.frameSeconds);
+            Program.Print("scene " + Application.loadedLevelName + ", in menu " + GameController.isInMenu + ", level select " + (LevelSelectController.Instance != null) + ", state " + GameStateController.Instance.state);
         }
     }
 }

@@ -84,12 +84,15 @@ namespace Tests
             Assert.Equal(1f, LevelController.Instance.levelTime, 3);
             Assert.Equal(0, LevelController.Instance.currWave);
             Assert.Equal(GameStateController.State.Level, GameStateController.Instance.state);
+            Assert.Equal(UIAnimatedWindowStatus.Shown, OpenPause().status);
         }
 
         [Fact]
         public void MenuLogsTheDefeatAndLoadsLevelSelectAndSupportOpensItsPage()
         {
             PauseScenario.StartLevel();
+            EncyclopediaScenario.AddScenes(2);
+            tk2dSwitchCollectionsByPlatform.usedHighResTextures = false;
             Engine.Run(6f);
             Assert.True(EnemyTipContent.AlreadySeen("Rocky"));
             Assert.False(EnemyTipContent.AlreadySeen("Volt"));
@@ -103,6 +106,15 @@ namespace Tests
                 string.Join(" ", e.builder.parameters.Select(_p => _p.Key + "=" + _p.Value)));
             Assert.Equal("LevelSelect", Application.loadedLevelName);
             Assert.True(GameController.isInMenu);
+
+            // The destroyed pause window's hide ends without it; the encyclopedia opens at level select.
+            Engine.Step(Engine.frameSeconds);
+            UIEncyclopedia.LoadScene();
+            Engine.Run(0.6f);
+            Assert.NotNull(UIHeroesRoom.GetInstance());
+            EncyclopediaScenario.Button("Close").SimulateClick();
+            Engine.Run(0.6f);
+            Assert.Equal(GameStateController.State.LevelSelect, GameStateController.Instance.state);
         }
 
         [Fact]

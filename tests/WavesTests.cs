@@ -126,12 +126,15 @@ namespace Tests
         [Fact]
         public void AWaveHeldByTwoPathsCountsOnce()
         {
-            LoadLevel(WavesScenario.BuildScene);
+            var sounds = 0;
+            Engine.onAudio += (_source, _action) => { if (_source.clip.name == "SND_Last_Wave_Launched") sounds++; };
+            // Wave 1, on both paths, becomes the last wave.
+            LoadLevel(WavesScenario.BuildScene).waves.RemoveRange(2, 2);
             GameController.Play();
             Engine.Run(20.1f);
-            Assert.Equal(new[] { 2, 3 }, WavesScenario.launchers.Select(_l => _l.nextWave.id));
+            Assert.All(WavesScenario.launchers, _l => Assert.Null(_l.nextWave));
             Assert.Equal(2, WaveController.GetInstance().currWave);
-            Assert.False(WaveController.GetInstance().isLastWave);
+            Assert.Equal(1, sounds);
         }
 
         [Fact]

@@ -12,6 +12,11 @@ namespace Levels
 
         public int currWave => WaveController.GetInstance().currWave;
 
+        private void Start()
+        {
+            GameStateController.Instance.SetState(GameStateController.State.Level);
+        }
+
         private void Update()
         {
             levelTime += Time.deltaTime;

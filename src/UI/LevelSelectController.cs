@@ -8,6 +8,12 @@ namespace UI.LevelSelect
 		//Show shop button
 		public bool showShopButton = true;
 
+		//Start
+		private void Start()
+		{
+			GameStateController.Instance.SetState(GameStateController.State.LevelSelect);
+		}
+
 		//Load Menu
 		public static void LoadMenu()
 		{

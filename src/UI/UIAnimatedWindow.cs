@@ -122,7 +122,7 @@ public class UIAnimatedWindow<T> : MonoSingletonFromScene<T> where T : UIAnimate
 			localScale = localScale * (Screen.dpi / 160f);
 	}
 
-	//Slide, also after a level load destroyed the window
+	//Slide; a window destroyed by a level load stops where it is
 	private void Slide(Vector2 _from, Vector2 _to, System.Action _done)
 	{
 		UIAnimatedWindowStatus tweenStatus = status;
@@ -132,7 +132,7 @@ public class UIAnimatedWindow<T> : MonoSingletonFromScene<T> where T : UIAnimate
 				localPosition = _position;
 		}, () =>
 		{
-			if (status == tweenStatus)
+			if (this != null && status == tweenStatus)
 				_done();
 		});
 	}
@@ -144,5 +144,7 @@ public class UIAnimatedWindow<T> : MonoSingletonFromScene<T> where T : UIAnimate
 
 		if (_instance == this)
 			_instance = null;
+
+		windowController.OnWindowHidden(this);
 	}
 }

@@ -76,7 +76,8 @@ namespace Waves
             _nextIndex++;
             _previousWaveTime = _wave.time;
             bool first = waveController.currWave == 0;
-            waveController.AddLaunchedWave(_wave);
+            // A wave that another path's launcher already launched is added once.
+            if (!waveController.WaveLaunched(_wave)) waveController.AddLaunchedWave(_wave);
             if (first) waveController.OnFirstWaveLaunched();
 
             foreach (UnitData unit in _wave.units)
