@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// "+N" popup that grants the oxygen when shown, then fades out.
+/// "+N" popup: every value grants its oxygen; a value that comes while none shows is shown, then fades out.
 /// </summary>
 public class WaveIndicatorIcon : MonoBehaviourAG
 {
@@ -31,7 +31,9 @@ public class WaveIndicatorIcon : MonoBehaviourAG
 
     public void SetValue(float _value)
     {
-        // Calls made while the popup is still visible are dropped, oxygen included.
+        Player.GetInstance().AddOxygen(_value);
+
+        // Calls made while the popup is still visible grant their oxygen but show no new popup.
         if (_active) return;
 
 
@@ -47,7 +49,6 @@ public class WaveIndicatorIcon : MonoBehaviourAG
 
         _active = true;
 
-        Player.GetInstance().AddOxygen(_value);
         // When the fade from _maxAlpha to _minAlpha completes, the popup hides and accepts the
         // next value.
         Ease.GetInstance().Alpha(_maxAlpha, _minAlpha, 1.5f, EaseType.Out, SetAlpha, () =>

@@ -176,6 +176,22 @@ namespace Tests
         }
 
         [Fact]
+        public void BackOnAFirstPageReopensTheSavedCategoryOnThePageLeft()
+        {
+            var window = OpenEncyclopedia(2);
+            var first = window.categories[0];
+            // A first category of two pages, both holding the category buttons.
+            first.pages.Add(first.pages[0]);
+            EncyclopediaScenario.Button("EnemiesCategory").SimulateClick();
+            EncyclopediaScenario.Button("Close").SimulateClick();
+            window.nextButton.SimulateClick();
+            EncyclopediaScenario.Button("EnemiesCategory").SimulateClick();
+            window.backButton.SimulateClick();
+            Assert.True(first.activeSelf);
+            Assert.Equal(1, first.currPage);
+        }
+
+        [Fact]
         public void CloseWithAnEmptyHistoryHidesTheEncyclopedia()
         {
             var window = OpenEncyclopedia(2);

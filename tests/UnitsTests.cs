@@ -54,10 +54,26 @@ namespace Tests
             Assert.Equal(Visibility.Invisible, pneumococcus.visibility);
             Assert.NotSame(pneumococcus, defender.target);
             Assert.Equal(60, pneumococcus.lives);
+            Engine.PressKey(KeyCode.A);
+            Engine.Step(1f / 30);
+            Assert.Equal(UnitState.MoveOnPath, pneumococcus.state);
 
             pneumococcus.Kill();
             Assert.Equal(ally.initSpeed, ally.speed);
             Assert.False(ally.healingRadius.activeSelf);
+        }
+
+        [Fact]
+        public void AnAllyKeepsItsRaisedSpeedWhileAnotherPneumococcusCoversIt()
+        {
+            var ally = UnitsScenario.BuildEnemy<Tuberculosis>(_path, 1f);
+            var staying = UnitsScenario.BuildEnemy<Pneumococcus>(_path, 0.8f);
+            var leaving = UnitsScenario.BuildEnemy<Pneumococcus>(_path, 1.2f);
+            Engine.Run(0.3f);
+            leaving.position = new Vector3(6f, 0, 0);
+            Engine.Run(0.3f);
+            Assert.Equal(staying.initSpeed, ally.speed);
+            Assert.True(ally.healingRadius.activeSelf);
         }
 
         [Fact]

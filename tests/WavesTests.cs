@@ -79,6 +79,10 @@ namespace Tests
             Assert.Equal(new[] { 2, 3 }, WavesScenario.launchers.Select(_l => _l.nextWave.id));
             Engine.Run(0.1f);
             Assert.Equal(WavesScenario.paths, Enemies().Where(_e => _e.name.StartsWith("Tuberculosis")).Select(_e => _e.path));
+            // A click while the "+N" popup still fades grants its oxygen too.
+            oxygen = Player.GetInstance().oxygen;
+            indicator.GetComponent<tk2dUIItem>().SimulateClick();
+            Assert.True(Player.GetInstance().oxygen > oxygen);
 
             Engine.Run(40);
             Assert.Equal(4, WaveController.GetInstance().currWave);

@@ -33,10 +33,12 @@ namespace NewUnits
 
             Heal();
 
+#if UNITY_EDITOR
             if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.A))
             {
                 Kill();
             }
+#endif
         }
 
         public override void OnAnimationEvent(string _eventInfo)
@@ -233,7 +235,7 @@ namespace NewUnits
             _allyUnit.pneumococcusesInRadius.Remove(this);
             if (_allyUnit.pneumococcusesInRadius.Count < 1) _allyUnit.SetHealingRadiusActive(false);
 
-            RestoreUnitSpeed(_allyUnit);
+            if (_allyUnit.pneumococcusesInRadius.Count < 1) RestoreUnitSpeed(_allyUnit);
         }
 
         public override void OnSpeededBySpeedingTurnstile(SpeedingTurnstile _speedingTurnstile)
@@ -259,7 +261,7 @@ namespace NewUnits
         {
             base.OnEnemyOutRadius(_enemyUnit);
 
-            Show();
+            if (enemyUnitsInRadius.Count < 1) Show();
         }
 
         public override void OnDeath()

@@ -41,7 +41,7 @@ namespace UI
 		protected Vector2 touchStartPosition;
 
 		//Private
-		private Queue<string> _passedCategories = new Queue<string>();
+		private Stack<string> _passedCategories = new Stack<string>();
 
 		public int numCategories
 		{
@@ -267,11 +267,11 @@ namespace UI
 			   (backButton != null && !backButton.activeSelf))
 				return;
 
-			// On the first page a saved category is reopened. The page step below then applies to
-			// whichever category is current after that.
+			// On the first page a saved category is reopened on the page it was left at; with no
+			// history the current category steps back as usual.
 			if (this.currShownCatergory.currPage == 0)
 			{
-				TryToGoBack();
+				if (TryToGoBack()) return;
 			}
 
 			this.currShownCatergory.OnSwitchToBackPage ();
@@ -294,7 +294,7 @@ namespace UI
 		{
 			if (_passedCategories.Count > 0)
 			{
-				string lastCategory = _passedCategories.Dequeue();
+				string lastCategory = _passedCategories.Pop();
 				ShowCategoryOnly(lastCategory);
 				return true;
 			}
@@ -329,7 +329,7 @@ namespace UI
 			if (currShownCatergory != null)
 			{
 				//save history
-				_passedCategories.Enqueue(currShownCatergory.name);
+				_passedCategories.Push(currShownCatergory.name);
 			}
 
 			ShowCategoryOnly(_name);

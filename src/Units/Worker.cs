@@ -31,7 +31,7 @@ namespace Units
             {
                 var animation = animations[i];
 
-                if (animation == null) return;
+                if (animation == null) continue;
 
                 animation.AnimationCompleted += OnAnimationEnd;
                 animation.AnimationEventTriggered += OnAnimationEvent;
@@ -70,7 +70,7 @@ namespace Units
                             {
                                 var animation = animations[i];
 
-                                if (animation == null) return;
+                                if (animation == null) continue;
 
                                 animation.SetActive(false);
                             }
@@ -94,9 +94,9 @@ namespace Units
 
         protected virtual void OnAnimationChanged(string _animName)
         {
-            // Sound is left unchanged while paused or when no ambient ID is set. Only "Idle" and
-            // "Working" affect it.
-            if (GameController.gamePaused || ambientSoundID == null) return;
+            // Sound is left unchanged while paused or when no ambient sound was loaded. Only "Idle"
+            // and "Working" affect it.
+            if (GameController.gamePaused || ambientSound == null) return;
             switch (_animName)
             {
                 case "Idle": ambientSound.Pause(); break;
