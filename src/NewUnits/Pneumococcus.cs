@@ -233,9 +233,10 @@ namespace NewUnits
             if (state == UnitState.Dead) return;
 
             _allyUnit.pneumococcusesInRadius.Remove(this);
-            if (_allyUnit.pneumococcusesInRadius.Count < 1) _allyUnit.SetHealingRadiusActive(false);
+            if (_allyUnit.pneumococcusesInRadius.Count > 0) return;
 
-            if (_allyUnit.pneumococcusesInRadius.Count < 1) RestoreUnitSpeed(_allyUnit);
+            _allyUnit.SetHealingRadiusActive(false);
+            RestoreUnitSpeed(_allyUnit);
         }
 
         public override void OnSpeededBySpeedingTurnstile(SpeedingTurnstile _speedingTurnstile)
